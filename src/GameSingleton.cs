@@ -122,7 +122,7 @@ public class GameSingleton : MonoBehaviour {
 		PlayerPrefs.SetInt("timeToBonus", timeToBonus);
         PlayerPrefs.Save();
 		Instance().StartCoroutine("Timer");
-        TriangleCollect.triangleView.text = PlayerPrefs.GetInt("triangles", 0) + "";
+        if (TriangleCollect.triangleView != null) TriangleCollect.triangleView.text = PlayerPrefs.GetInt("triangles", 0) + "";
         if (timeToRewVid < 60)
             timeToRewVid = 60;
 	}

@@ -42,6 +42,7 @@ public class MenuHandle : MonoBehaviour
         {
             var storeAssets = new SlingSoomlaAssets();
             SoomlaStore.Initialize(storeAssets);
+            StoreEvents.OnMarketPurchase += OnMarketPurchase;
         }
         // Reads the field directly so Instance() is only called when no singleton exists yet.
         if (GameSingleton._instance == null)
