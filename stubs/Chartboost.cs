@@ -1,5 +1,5 @@
 // Stand-in for the Chartboost SDK (ChartboostSDK): no ad network can be reached here. An interstitial
-// cached at a location is there until shown; each shown ad prints one line.
+// cached at a location is there until shown. Each step prints one line.
 using System;
 using System.Collections.Generic;
 
@@ -17,7 +17,10 @@ namespace ChartboostSDK
         /// <summary>Nothing to set up here.</summary>
         public static void Create() { }
 
-        public static void cacheInterstitial(string location) => cached.Add(location);
+        public static void cacheInterstitial(string location)
+        {
+            if (cached.Add(location)) Console.WriteLine("chartboost: interstitial cached at " + location);
+        }
         public static bool hasInterstitial(string location) => cached.Contains(location);
 
         public static void showInterstitial(string location)

@@ -17,9 +17,9 @@ public static class HeyzapAds
 
     public static void showMediationTestSuite() => Console.WriteLine("ads: mediation test suite opened");
 
-    internal static void Fetch(HashSet<string> fetched, string tag)
+    internal static void Fetch(HashSet<string> fetched, string kind, string tag)
     {
-        if (started) fetched.Add(tag);
+        if (started && fetched.Add(tag)) Console.WriteLine($"ads: {kind} fetched ({tag})");
     }
 
     internal static bool Show(HashSet<string> fetched, string kind, string tag)
@@ -37,7 +37,7 @@ public class HZInterstitialAd
     static HashSet<string> fetched = new HashSet<string>();
     public static void setDisplayListener(AdDisplayListener displayListener) => listener = displayListener;
     public static bool isAvailable(string tag) => fetched.Contains(tag);
-    public static void fetch(string tag) => HeyzapAds.Fetch(fetched, tag);
+    public static void fetch(string tag) => HeyzapAds.Fetch(fetched, "interstitial", tag);
 
     public static void show(string tag)
     {
@@ -52,7 +52,7 @@ public class HZIncentivizedAd
     static HashSet<string> fetched = new HashSet<string>();
     public static void setDisplayListener(AdDisplayListener displayListener) => listener = displayListener;
     public static bool isAvailable(string tag) => fetched.Contains(tag);
-    public static void fetch(string tag) => HeyzapAds.Fetch(fetched, tag);
+    public static void fetch(string tag) => HeyzapAds.Fetch(fetched, "rewarded video", tag);
 
     /// <summary>The player watches the whole video.</summary>
     public static void show(string tag)

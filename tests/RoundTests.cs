@@ -31,13 +31,10 @@ public class RoundTests : GameTest
     [Fact]
     public void MissEndsRoundWithScoreBestSavedGemsAndLayout()
     {
-        PlayerPrefs.SetInt("bestScore", 3);
-        PlayerPrefs.SetInt("triangles", 5);
-        Relaunch();
         Assert.Contains("sound: end", PlayAndMiss());
         var screen = Show();
         Assert.Contains("platEndViewText: 1", screen);
-        Assert.Contains("bestScore: 3", screen);
+        Assert.Contains("bestScore: 1", screen);
         Assert.Contains("timeBonusText: FREE", screen);
         Assert.DoesNotContain("[watchVid]", screen);
         Assert.Equal(0.2f, Find<RectTransform>("playAgain").anchorMin.x);
@@ -48,7 +45,9 @@ public class RoundTests : GameTest
         Miss();
         Relaunch();
         Assert.Equal(3, PlayerPrefs.GetInt("bestScore"));
-        Assert.Equal(7, PlayerPrefs.GetInt("triangles"));
+        Assert.Equal(2, PlayerPrefs.GetInt("triangles"));
+        PlayAndMiss();
+        Assert.Contains("bestScore: 3", Show());
     }
 
     [Fact]

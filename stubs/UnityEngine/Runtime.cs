@@ -51,7 +51,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Log, Exception }
 
     public static class Application
     {
