@@ -90,9 +90,11 @@ public class RoundTests : GameTest
     [Fact]
     public void ChosenColourAndShapeShowOnBallAndTrail()
     {
-        PlayerPrefs.SetInt("triangles", 70);
+        PlayerPrefs.SetInt("triangles", 120);
         Relaunch();
-        Do("tap shopButton", "wait 0.5", "tap black", "tap star", "tap backButton", "wait 0.5", "tap playButton", "wait 1");
+        Do("tap shopButton", "wait 0.5", "tap black", "tap star", "tap 5", "tap backButton", "wait 0.5", "tap playButton", "wait 1");
+        foreach (var gem in UnityEngine.Object.FindObjectsOfType<TriangleCollect>())
+            Assert.Equal(gem.GetComponent<SpriteRenderer>().sprite.name == "goldenTriangle" ? 5 : 1, gem.val);
         var ball = Find<SpriteRenderer>("kulka");
         Assert.Equal("star", ball.sprite.name);
         Assert.Equal(Color.black, ball.color);

@@ -48,6 +48,7 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool active = true, kept;
 
+        /// <summary>With typeof(RectTransform), a UI object.</summary>
         public GameObject(string name, params Type[] components)
         {
             this.name = name;

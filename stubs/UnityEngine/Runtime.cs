@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
-        public static float time => (float)Engine.time;
     }
 
     public static class Screen
@@ -19,7 +18,7 @@ namespace UnityEngine
         public static int width = 480, height = 800;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -103,15 +102,13 @@ namespace UnityEngine
         public static void Label(Rect position, string text) => labels.Add(text);
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
+    public class WaitForEndOfFrame { }
 
     public static class Social
     {
