@@ -128,7 +128,7 @@ namespace UnityEngine
 
         internal static IEnumerable<T> All<T>() => Scene().SelectMany(g => g.components.OfType<T>());
 
-        static List<MonoBehaviour> Behaviours() => All<MonoBehaviour>().ToList().Where(b => b.enabled && !b.Dead && b.gameObject.activeInHierarchy).ToList();
+        static List<MonoBehaviour> Behaviours() => All<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         internal static void Wake(GameObject go)
         {
