@@ -69,6 +69,7 @@ public class PlatformHandle : MonoBehaviour
 		}
 		Color tempColor = GetComponent<SpriteRenderer> ().color;
 		tempColor.a = transform.localScale.y / 2;
+		GetComponent<SpriteRenderer> ().color = tempColor;
 	}
 
 	void OnCollisionEnter2D (Collision2D coll)

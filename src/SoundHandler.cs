@@ -18,15 +18,11 @@ public class SoundHandler : MonoBehaviour
 	public AudioClip shop;
 
 	/// <summary>
-	/// _instance is set in the constructor. The last SoundHandler constructed becomes _instance.
+	/// _instance is set in Awake. The last SoundHandler awoken becomes _instance.
 	/// </summary>
-	SoundHandler ()
-	{
-		_instance = this;
-	}
-
 	void Awake ()
 	{
+		_instance = this;
 		audioSrc = GetComponent<AudioSource> ();
 	}
 	

@@ -71,6 +71,7 @@ public class MenuTests : GameTest
         Assert.Equal("soundOff", Find<Image>("soundBut").sprite.name);
         Assert.DoesNotContain("sound:", Do("tap settingsButton"));
         Relaunch();
+        System.Activator.CreateInstance(typeof(SoundHandler), true); // as Unity does when it loads a serialized copy
         Assert.Contains("sound: shop", Do("wait 0.1", "tap settingsButton", "wait 0.5", "tap soundBut", "tap settingsButton"));
         Assert.Equal(1, PlayerPrefs.GetInt("soundOn"));
     }
