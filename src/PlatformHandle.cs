@@ -69,7 +69,7 @@ public class PlatformHandle : MonoBehaviour
 		}
 		Color tempColor = GetComponent<SpriteRenderer> ().color;
 		tempColor.a = transform.localScale.y / 2;
-		GetComponent<SpriteRenderer> ().color = tempColor;
+		platSR.color = tempColor;
 	}
 
 	void OnCollisionEnter2D (Collision2D coll)
