@@ -74,7 +74,7 @@ public class GameHandler : MonoBehaviour {
             PlayerPrefs.SetInt("adCount", 0);
             // Blocks another video offer for 120 seconds; GameSingleton.TimerRewVid counts this
             // down.
-            GameSingleton.timeToRewVid = 120;
+            GameSingleton.timeToRewVid = GameSingleton.rewVidDelay;
             
         }
     });
