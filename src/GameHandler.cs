@@ -252,7 +252,7 @@ public class GameHandler : MonoBehaviour {
                 HZInterstitialAd.show("default");
                 
             }
-            #region happy
+            #region endPanel
             // Held as a float and truncated back to int when saved.
             float bestScore = PlayerPrefs.GetInt("bestScore");
             if (PlatformHandle.platScore > bestScore)
