@@ -262,11 +262,10 @@ public class GameHandler : MonoBehaviour {
             }
 
             // Releases every 2D body, not just the ball, with gravity 5.
-            Rigidbody2D[] rb2dArray = FindObjectsOfType<Rigidbody2D>();
-            foreach (var i in rb2dArray)
+            foreach (Rigidbody2D body in FindObjectsOfType<Rigidbody2D>())
             {
-                i.isKinematic = false;
-                i.gravityScale = 5f;
+                body.isKinematic = false;
+                body.gravityScale = 5f;
             }
 
 

@@ -68,10 +68,7 @@ public class GameSingleton : MonoBehaviour {
 	/// the bonus ready and lights TimeBonus if it exists.
 	/// </summary>
 	public IEnumerator Timer(){
-		int i = 0;
-		
 		while(!isTimerDisabled){
-			i++;
 			timeToBonus--;
             
 			if(timeToBonus <= 0){

@@ -57,13 +57,10 @@ public class MyTools : MonoBehaviour
     /// </summary>
     public static toMin ConvertToMinutes(int timeInSeconds)
     {
-        toMin toRet;
         if (timeInSeconds < 60)
             return new toMin(0, timeInSeconds);
         else 
-        toRet = new toMin(Mathf.FloorToInt(timeInSeconds/60), timeInSeconds%60);
-
-        return toRet;
+            return new toMin(Mathf.FloorToInt(timeInSeconds/60), timeInSeconds%60);
     }
 
 }

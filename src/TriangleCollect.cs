@@ -37,7 +37,7 @@ public class TriangleCollect : MonoBehaviour
 		if (hit) {
 			// Eases 10% of the way each frame toward a point one unit left of and one unit above
 			// the top-right screen corner.
-			transform.position = Vector2.Lerp (transform.position, (Vector2)(Camera.main.ScreenToWorldPoint (new Vector2 (Screen.width, Screen.height)) - new Vector3 (1, -1, 0)), 0.1f);
+			transform.position = Vector2.Lerp (transform.position, Camera.main.ScreenToWorldPoint (new Vector2 (Screen.width, Screen.height)) - new Vector3 (1, -1, 0), 0.1f);
 		} else if (missed) {
 			transform.position = Vector2.Lerp (transform.position, new Vector2 (transform.position.x, -13), 0.05f); 
 		}

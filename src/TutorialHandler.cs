@@ -25,7 +25,6 @@ public class TutorialHandler : MonoBehaviour
 	{
 		// Only phase 1 reacts to the press. Each press sets the same hint again.
 		if (Input.GetButtonDown ("Fire1") && tutPhase == 1) {
-			Vector3 mousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			tutText.text = "Great! Now move your finger down and left to draw the slingshot, then let go to launch! Collect the gems to unlock other bonus items in the store!";
 		}
 	}
